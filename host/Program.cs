@@ -159,7 +159,7 @@ public static class Program {
 				throw new FormatException();
 			}
 		}
-		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+		catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException) {
 			Input.keys.Clear();
 			return "can't read '" + line + "': tap X Y, hold X Y FRAMES, key A|D FRAMES, tilt X FRAMES, wait FRAMES or crash";
 		}
