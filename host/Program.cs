@@ -58,7 +58,7 @@ public static class Program {
 				for (int i = 0; i < samples.Length; i++) {
 					for (int c = 0; c < channels; c++) samples[i] += reader.ReadInt16() / 32768f / channels;
 				}
-				return new AudioClip { name = file, samples = samples, frequency = frequency };
+				return new AudioClip { samples = samples, frequency = frequency };
 			}
 			else reader.ReadBytes(size + size % 2);
 		}

@@ -76,12 +76,11 @@ namespace UnityEngine {
 		public Vector3 position;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		public Vector3 localEulerAngles;
-		Transform parentTransform;
 		List<Transform> children = new List<Transform>();
 
+		// Only set: joining a parent makes this a child that GetChild finds.
 		public Transform parent {
-			get { return parentTransform; }
-			set { parentTransform = value; value.children.Add(this); }
+			set { value.children.Add(this); }
 		}
 
 		public Vector3 forward => Rotate(new Vector3(0, 0, 1), false);
