@@ -17,7 +17,7 @@ public class DestroyTimerScript : MonoBehaviour {
 		timer += Time.deltaTime;
 		// The object is destroyed on the first frame where the accumulated time reaches
 		// destroyAfter, so zero or negative destroys at once.
-		if (!((destroyAfter > timer))) {
+		if (timer >= destroyAfter) {
 			Destroy(this.gameObject);
 		}
 	}

@@ -20,7 +20,7 @@ public class Game1 : MonoBehaviour {
 		GameStyle = PlayerPrefs.GetInt("GameStyle");
 		// GameStyle is 1-based while Music is 0-based, so style 1 plays Music[0]; an unset key
 		// reads 0 and indexes -1.
-		audio.clip = Music[PlayerPrefs.GetInt("GameStyle") - (1 - 0)];
+		audio.clip = Music[GameStyle - 1];
 		audio.Play();
 	}
 	
@@ -32,10 +32,10 @@ public class Game1 : MonoBehaviour {
 		audio.GetSpectrumData(spectrum, 0, FFTWindow.BlackmanHarris);
 		// Only bin 3 drives everything below, so style-specific behaviour comes from the colours
 		// alone.
-		if (GameStyle == (1 - 0)) {
+		if (GameStyle == 1) {
 			// Obstacles spawn when bin 3 exceeds 0.140 plus speed/7000; at speed 70 the bar is
 			// 0.150, so faster runs need louder beats.
-			if (!((spectrum[3] * 1000 <= 140 + this.Player.rigidbody.velocity.magnitude / 7))) {
+			if (spectrum[3] * 1000 > 140 + this.Player.rigidbody.velocity.magnitude / 7) {
 				// Spawn ahead by 35 to 79 plus speed/8; integer Random.Range excludes the upper
 				// bound, so x spans -20 to 20.
 				temp = (GameObject)(Instantiate(Cube,
@@ -46,7 +46,7 @@ public class Game1 : MonoBehaviour {
 			}
 			// Boost pads need a louder beat than obstacles (0.270 versus 0.140), so every pad
 			// frame also spawns an obstacle.
-			if (!(spectrum[3] * 1000 <= 270 + (float) this.Player.rigidbody.velocity.magnitude / 7))
+			if (spectrum[3] * 1000 > 270 + this.Player.rigidbody.velocity.magnitude / 7)
 			{
 				Instantiate(Up1, new Vector3(Random.Range(-20, 21), 0.24f,
 					transform.position.z + Random.Range(35, 80) + (float)this.Player.rigidbody.velocity.magnitude / 8),
@@ -64,13 +64,13 @@ public class Game1 : MonoBehaviour {
 		}
 		// Styles 2 to 4 repeat style 1's spawning and differ only in size and colour formulas.
 		if (GameStyle == 2) {
-			if (!(spectrum[3] * 1000 <= 140 + (float) this.Player.rigidbody.velocity.magnitude / 7)) {
+			if (spectrum[3] * 1000 > 140 + this.Player.rigidbody.velocity.magnitude / 7) {
 				temp = (GameObject)(Instantiate(Cube,
 					new Vector3((float)UnityEngine.Random.Range(-20, 21), 0, transform.position.z + UnityEngine.Random.Range(35, 80) + (float) this.Player.rigidbody.velocity.magnitude / 8),
 					Quaternion.Euler(UnityEngine.Random.Range(-10, 11), UnityEngine.Random.Range(-10, 11), UnityEngine.Random.Range(-10, 11))));
 				temp.transform.localScale = new Vector3(UnityEngine.Random.Range(1, 4), UnityEngine.Random.Range(3, 15), UnityEngine.Random.Range(1, 4));
 			}
-			if (!((spectrum[3] * 1000 <= 270 + (float) this.Player.rigidbody.velocity.magnitude / 7))) {
+			if (spectrum[3] * 1000 > 270 + this.Player.rigidbody.velocity.magnitude / 7) {
 				Instantiate(Up1, new Vector3(Random.Range(-20, 21), 0.24f,
 					transform.position.z + Random.Range(35, 80) + (float)this.Player.rigidbody.velocity.magnitude / 8),
 					Quaternion.Euler(332, 0, 0));
@@ -83,13 +83,13 @@ public class Game1 : MonoBehaviour {
 		}
 		// Any GameStyle outside 1 to 4 spawns nothing and leaves colours unchanged.
 		if (GameStyle == 3) {
-			if (!((spectrum[3] * 1000 <= 140 + (float) this.Player.rigidbody.velocity.magnitude / 7))) {
+			if (spectrum[3] * 1000 > 140 + this.Player.rigidbody.velocity.magnitude / 7) {
 				temp = (GameObject)(Instantiate(Cube,
 					new Vector3((float)UnityEngine.Random.Range(-20, 21), 0, transform.position.z + UnityEngine.Random.Range(35, 80) + (float) this.Player.rigidbody.velocity.magnitude / 8),
 					Quaternion.Euler(UnityEngine.Random.Range(-10, 11), UnityEngine.Random.Range(-10, 11), UnityEngine.Random.Range(-10, 11))));
 				temp.transform.localScale = new Vector3(UnityEngine.Random.Range(1, 4), UnityEngine.Random.Range(3, 15), UnityEngine.Random.Range(1, 4));
 			}
-			if (!((spectrum[3] * 1000 <= 270 + (float) this.Player.rigidbody.velocity.magnitude / 7))) {
+			if (spectrum[3] * 1000 > 270 + this.Player.rigidbody.velocity.magnitude / 7) {
 				Instantiate(Up1, new Vector3(Random.Range(-20, 21), 0.24f,
 					transform.position.z + Random.Range(35, 80) + (float)this.Player.rigidbody.velocity.magnitude / 8),
 					Quaternion.Euler(332, 0, 0));
@@ -101,13 +101,13 @@ public class Game1 : MonoBehaviour {
 			CubeMat.color = new Color(0.5f + spectrum[3] * 4, 0.3f + spectrum[3] * 4, 0, 1);
 		}
 		if (GameStyle == 4) {
-			if (!((spectrum[3] * 1000 <= 140 + (float) this.Player.rigidbody.velocity.magnitude / 7))) {
+			if (spectrum[3] * 1000 > 140 + this.Player.rigidbody.velocity.magnitude / 7) {
 				temp = (GameObject)(Instantiate(Cube,
 					new Vector3((float)UnityEngine.Random.Range(-20, 21), 0, transform.position.z + UnityEngine.Random.Range(35, 80) + (float) this.Player.rigidbody.velocity.magnitude / 8),
 					Quaternion.Euler(UnityEngine.Random.Range(-10, 11), UnityEngine.Random.Range(-10, 11), UnityEngine.Random.Range(-10, 11))));
 				temp.transform.localScale = new Vector3(UnityEngine.Random.Range(1, 4), UnityEngine.Random.Range(3, 15), UnityEngine.Random.Range(1, 4));
 			}
-			if (!((spectrum[3] * 1000 <= 270 + (float) this.Player.rigidbody.velocity.magnitude / 7))) {
+			if (spectrum[3] * 1000 > 270 + this.Player.rigidbody.velocity.magnitude / 7) {
 				Instantiate(Up1, new Vector3(Random.Range(-20, 21), 0.24f,
 					transform.position.z + Random.Range(35, 80) + (float)this.Player.rigidbody.velocity.magnitude / 8),
 					Quaternion.Euler(332, 0, 0));
