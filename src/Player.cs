@@ -26,12 +26,12 @@ public class Player : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Start () {
 		CurrSpeed = Speed;
-		int temp = PlayerPrefs.GetInt("Record");
-		Vector3 temp2 = Record.transform.position;
+		int record = PlayerPrefs.GetInt("Record");
+		Vector3 recordPosition = Record.transform.position;
 		// Record is stored in metres shown (z * 4), so the marker goes back to world z by dividing
 		// by 4; the int division drops remainders.
-		temp2.z = (float) (temp / 4);
-		Record.transform.position = (Vector3) temp2;
+		recordPosition.z = (float) (record / 4);
+		Record.transform.position = recordPosition;
 		(Record.transform.GetChild(0).GetComponent(typeof(TextMesh)) as TextMesh).text = PlayerPrefs.GetInt("Record") + " m";
 	}
 	
@@ -39,10 +39,9 @@ public class Player : MonoBehaviour {
 		// Local velocity is needed because game over tests forward motion relative to the
 		// vehicle's heading.
 		localVel = transform.InverseTransformDirection(rigidbody.velocity);
-		float temp = transform.position.z;
-		Vector3 temp2 = Borders.transform.position;
-		temp2.z = (float)temp;
-		Borders.transform.position = (Vector3) temp2;
+		Vector3 bordersPosition = Borders.transform.position;
+		bordersPosition.z = transform.position.z;
+		Borders.transform.position = bordersPosition;
 		//------------------------------------------------------------------------
 		//calculating velocity, distance, record:
 		Velocity = rigidbody.velocity.magnitude;
