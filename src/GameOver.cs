@@ -13,27 +13,25 @@ public class GameOver : MonoBehaviour {
 
 	// Use this for initialization
 	public virtual void Start () {
-		Vector2 temp = Restart.pixelOffset;
+		Vector2 restartOffset = Restart.pixelOffset;
 		// Screen.width / 2 is integer division before the float cast; 1081 wide gives 540.
-		temp.x = (float) (Screen.width / 2);
-		Restart.pixelOffset = (Vector2) temp;
-		Vector2 temp2 = this.Menu.pixelOffset;
-		temp2.x = (float) (Screen.width / 2);
-		this.Menu.pixelOffset = (Vector2) temp2;
-		Vector2 temp3 = GameOverText.pixelOffset;
-		temp3.x = (float) (Screen.width / 2);
-		GameOverText.pixelOffset = (Vector2) temp3;
-		Vector2 temp4 = GameOverText.pixelOffset;
+		restartOffset.x = (float) (Screen.width / 2);
+		Restart.pixelOffset = restartOffset;
+		Vector2 menuOffset = this.Menu.pixelOffset;
+		menuOffset.x = (float) (Screen.width / 2);
+		this.Menu.pixelOffset = menuOffset;
+		Vector2 gameOverOffset = GameOverText.pixelOffset;
+		gameOverOffset.x = (float) (Screen.width / 2);
 		// Title sits 200 pixels below the top, Restart mid-screen and Menu 200 pixels up, whatever
 		// the screen height.
-		temp4.y = (float) (Screen.height - 200);
-		GameOverText.pixelOffset = temp4;
-		Vector2 temp5 = Restart.pixelOffset;
-		temp5.y = (float) (Screen.height / 2);
-		Restart.pixelOffset = (Vector2) temp5;
-		Vector2 temp6 = this.Menu.pixelOffset;
-		temp6.y = (float) 200;
-		this.Menu.pixelOffset = (Vector2) temp6;
+		gameOverOffset.y = (float) (Screen.height - 200);
+		GameOverText.pixelOffset = gameOverOffset;
+		restartOffset = Restart.pixelOffset;
+		restartOffset.y = (float) (Screen.height / 2);
+		Restart.pixelOffset = restartOffset;
+		menuOffset = this.Menu.pixelOffset;
+		menuOffset.y = (float) 200;
+		this.Menu.pixelOffset = menuOffset;
 	}
 	
 	// Update is called once per frame
@@ -45,9 +43,9 @@ public class GameOver : MonoBehaviour {
 				Application.LoadLevel(Application.loadedLevel);
 			}
 		}
-		foreach (Touch touch2 in Input.touches) {
-			if (touch2.phase == TouchPhase.Began &&
-			    this.Menu.HitTest((UnityEngine.Vector3) touch2.position)) {
+		foreach (Touch touch in Input.touches) {
+			if (touch.phase == TouchPhase.Began &&
+			    this.Menu.HitTest((UnityEngine.Vector3) touch.position)) {
 				// Level index 0 is treated as the genre menu.
 				Application.LoadLevel(0);
 			}
